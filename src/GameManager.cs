@@ -10,6 +10,13 @@ public class GameManager : Entity {
 	public const int PAUSED = 2;
 	public const int END = -1;
 	public static readonly int MAX_STAGE = 3;
+
+	/// <summary>
+	/// The state names that the game logic compares getGameState() with.
+	/// </summary>
+	public static class GAME_STATE {
+		public const int GAME_MODE = RUNNING;
+	}
 	
 	private int gameState;
 	private CameraLogic camLogic;
@@ -55,6 +62,7 @@ public class GameManager : Entity {
 
 		GameObject gameObj = GameObject.FindGameObjectWithTag(ObjectTag.GameLogic);
 		gameLogic = gameObj.GetComponent<AbstractGameLogic>();
+		curStage = gameLogic.getStage();
 		
 		// The level must be read before setLevel, and curLevel also decides whether
 		// endless-session coins count in totalCoin.

@@ -23,7 +23,7 @@ public class LavaLogic : MonoBehaviour{
     }
 
     void FixedUpdate() {
-        if (gmr.getGameState() != GameState.RUNNIG) //Stop moving if game ends
+        if (gmr.getGameState() != GameState.RUNNING) //Stop moving if game ends
             return;
         if (pLogic != null) {
             // The look-ahead grows with player speed: at speed 4 the lava reacts when the player
