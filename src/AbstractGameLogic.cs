@@ -163,9 +163,8 @@ public abstract class AbstractGameLogic : MonoBehaviour {
 				Singleton<DataMgr>.Instance.uData.totalLength += deltaX/25;
 				Singleton<DataMgr>.Instance.uData.endlessDistanceForGa += deltaX/25;
 				if(!pLogic.CanTransmute){
-					// This adds the whole covered length each frame rather than the frame's delta,
-					// so transmute unlocks well before 1000 m of new travel.
-					deltaLen += curLen/25;
+					// Transmute unlocks again after 1000 m of new travel.
+					deltaLen += deltaX/25;
 					if(deltaLen >= 1000)
 						pLogic.CanTransmute =true;
 				}else{
@@ -224,9 +223,9 @@ public abstract class AbstractGameLogic : MonoBehaviour {
 					}else{
 
 						if (Object().IdGold.Length > 0) {
-							// Random.Range with ints excludes the upper bound, so the last IdGold
-							// entry is never picked and a single-entry list always uses entry 0.
-							int gold = Random.Range (1, Object().IdGold.Length);
+							// Random.Range with ints excludes the upper bound, so it is one past the
+							// last entry.
+							int gold = Random.Range (1, Object().IdGold.Length + 1);
 							if (gold<=Object ().IdGold.Length) {
                                 int id = (int) Object().IdGold[gold-1].x;
                                 int value = Random.Range(0,101);

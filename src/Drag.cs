@@ -72,9 +72,8 @@ public class Drag : MonoBehaviour {
 			float dy = Input.mousePosition.y - beginDragPos.y;
 			float dx = Input.mousePosition.x - beginDragPos.x;
 
-			// A fling needs both axes to move at least touchSlop, so a purely vertical swipe does
-			// not fling.
-			if(Mathf.Abs(dx) < touchSlop || Mathf.Abs(dy) < touchSlop){
+			// A fling needs the pointer to move at least touchSlop along either axis.
+			if(Mathf.Abs(dx) < touchSlop && Mathf.Abs(dy) < touchSlop){
 				flingable = false;				
 			} else {
 				flingable = true;
@@ -85,9 +84,8 @@ public class Drag : MonoBehaviour {
 			float dy = Input.mousePosition.y - beginDragPos.y;
 			float dx = Input.mousePosition.x - beginDragPos.x;
 
-			// The same both-axis rule applies, so the list stays put until the pointer also moves
-			// sideways.
-			if(Mathf.Abs(dx) < touchSlop || Mathf.Abs(dy) < touchSlop){
+			// The same rule applies, so the list stays put until the pointer moves touchSlop.
+			if(Mathf.Abs(dx) < touchSlop && Mathf.Abs(dy) < touchSlop){
 				return;
 			}
 

@@ -294,11 +294,12 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
         }
 
         // lastResponse stays at "Success Response" after a share. The first FixedUpdate that sees
-        // it opens the dialog; every later fixed step takes the else branch, so fbSharingCount
-        // keeps rising each fixed step for as long as the response is kept.
+        // it opens the dialog and counts the share; later fixed steps only keep the share button
+        // finished.
         if (facebook.lastResponse == "Success Response" && showfacebook == false)
         {
             showfacebook = true;
+            DataMgr.Instance.uData.fbSharingCount++;
             LightEffect.transform.position = shareDialog.transform.position + new Vector3(28, 0);
             LightEffect.renderer.sortingOrder = 11;
             LightEffect.transform.localScale = new Vector3(0.6f, 0.6f, 1f);
@@ -308,7 +309,6 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
         else if(facebook.lastResponse == "Success Response")
         {
             button_share.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("GUI/Button/button_share_finish");
-            DataMgr.Instance.uData.fbSharingCount++;
 
         }
     }

@@ -149,7 +149,9 @@ public class ShopConfig : MonoBehaviour
     void DoubleCoinData()
     {        
         // At level 0 the bar has no sprite. At level 4 the price, text and upgrade button are
-        // hidden; cost and text keep their old values but stay hidden.
+        // hidden; cost and text keep their old values but stay hidden. The levels also write the
+        // stats: duration 15 at level 1, diamond rate 10 at level 2, duration 20 at level 3 and
+        // rate 20 at level 4.
         switch (Singleton<DataMgr>.Instance.uData.DoubleCoinLevel)
         {
             // A level outside 0 to 4 matches no case, and the previous values are written back
@@ -163,21 +165,25 @@ public class ShopConfig : MonoBehaviour
                 DoubleCoin_cost = DoubleCoin_CostUp_2;
                 DoubleCoin_text = DoubleCoin_TextUp_2;
                 DoubleCoin_status = StatusBar[0];                
+                Singleton<DataMgr>.Instance.uData.DoubleCoinDuration = 15f;
                 break;
             case 2:
                 DoubleCoin_cost = DoubleCoin_CostUp_3;
                 DoubleCoin_text = DoubleCoin_TextUp_3;
                 DoubleCoin_status = StatusBar[1];                
+                Singleton<DataMgr>.Instance.uData.TransmuteCoinToDiamondRate = 10f;
                 break;
             case 3:
                 DoubleCoin_cost = DoubleCoin_CostUp_4;
                 DoubleCoin_text = DoubleCoin_TextUp_4;
                 DoubleCoin_status = StatusBar[2];
+                Singleton<DataMgr>.Instance.uData.DoubleCoinDuration = 20f;
                 break;
             case 4:
                 DoubleCoin_CostUp.renderer.enabled = false;
                 DoubleCoin_TextUp.renderer.enabled = false;
                 DoubleCoin_status = StatusBar[3];             
+                Singleton<DataMgr>.Instance.uData.TransmuteCoinToDiamondRate = 20f;
                 ShopLogic.instance.DoubleCoin_ButtonUp.gameObject.SetActive(false);
                 break;
         }
@@ -234,7 +240,7 @@ public class ShopConfig : MonoBehaviour
     void ShieldData()
     {
         // Applies shield stats as well: duration 15 at level 1, Shield 2 at level 2, duration 20
-        // at level 3 and Shield 2 again at level 4.
+        // at level 3 and Shield 3 at level 4.
         switch (Singleton<DataMgr>.Instance.uData.ShieldLevel)
         {
             case 0:
@@ -261,7 +267,7 @@ public class ShopConfig : MonoBehaviour
                 Singleton<DataMgr>.Instance.uData.ShieldDuration = 20f;
                 break;
             case 4:
-                Singleton<DataMgr>.Instance.uData.Shield = 2;
+                Singleton<DataMgr>.Instance.uData.Shield = 3;
                 Shield_CostUp.renderer.enabled = false;
                 Shield_TextUp.renderer.enabled = false;
                 Shield_status = StatusBar[3];
