@@ -152,13 +152,14 @@ namespace Example {
 
 		/// <summary>
 		/// The in-game GUI, parented to the camera: pause, game over, score tally, diamond shop,
-		/// endless-mode and share dialogs. Panels wait out of sight until GUImanager slides them in;
-		/// dialogs sit nearer the camera than the panels they cover, so their buttons take the clicks.
+		/// endless-mode and share dialogs. Panels wait out of sight until GUImanager slides them in.
+		/// The GUI is nearer the camera than the stage, and dialogs nearer than the panels they cover,
+		/// so their buttons take the clicks.
 		/// </summary>
 		static GameObject Gui() {
 			GameObject gui = Node("GUI", 0, 0).Tagged("GuiContainer");
 			GUImanager m = gui.AddComponent<GUImanager>();
-			m.button_pause = Button("button_pause", 350, 190, gui, "Gui");
+			m.button_pause = Button("button_pause", 350, 190, gui, "Gui", -5);
 			m.race_dido = Node("race_dido", -126, 210, gui).Picture(30, 30);
 			m.DiamondInGame = Digits("DiamondInGame", 325, 150, gui).gameObject;
 			// Shown in endless mode only.
@@ -166,17 +167,17 @@ namespace Example {
 			m.Score.SetActive(false);
 			m.Combo = Node("Combo", 0, 100, gui).Picture(80, 40).Add<Combo>(c => c.sprite = Sprites("GUI/Combo/combo_", 13));
 
-			m.Pause_Menu = Node("Pause_Menu", -400, 0, gui, -1).Picture(300, 320);
+			m.Pause_Menu = Node("Pause_Menu", -400, 0, gui, -6).Picture(300, 320);
 			Button("button_resume", 0, 80, m.Pause_Menu, "Gui");
 			Button("button_home", 0, -20, m.Pause_Menu, "Gui");
 			Button("button_music", -60, -120, m.Pause_Menu, "Gui");
 			Button("button_sound", 60, -120, m.Pause_Menu, "Gui");
 
-			m.Gameover_Menu = Node("Gameover_Menu", -24, -1000, gui, -1).Picture(400, 250);
+			m.Gameover_Menu = Node("Gameover_Menu", -24, -1000, gui, -6).Picture(400, 250);
 			Button("button_yes", -80, -60, m.Gameover_Menu, "Gui");
 			Button("button_no", 80, -60, m.Gameover_Menu, "Gui");
 
-			m.Detail_Score = Node("Detail_Score", 0, -1000, gui);
+			m.Detail_Score = Node("Detail_Score", 0, -1000, gui, -5);
 			Node("background", 0, 0, m.Detail_Score, 1).Picture(600, 400);
 			m.GameOver_score = Digits("GameOver_score", 0, 120, m.Detail_Score).gameObject;
 			m.Distance = Digits("Distance", -150, 30, m.Detail_Score).gameObject;
@@ -187,19 +188,19 @@ namespace Example {
 			Button("button_achievements", 150, -120, m.Detail_Score, "Gui");
 			Node("exclaimation", 185, -85, m.Detail_Score).Picture(20, 20).transform.localScale = Vector3.zero;
 
-			m.Shop = Node("Shop", 0, -1000, gui, -1).Picture(600, 400);
+			m.Shop = Node("Shop", 0, -1000, gui, -6).Picture(600, 400);
 			Button("Diamond10", -200, 0, m.Shop, "Diamond");
 			Button("Diamond50", 0, 0, m.Shop, "Diamond");
 			Button("Diamond100", 200, 0, m.Shop, "Diamond");
 			Button("button_x", 260, 160, m.Shop, "Gui");
 
-			m.Shop_popup = Node("Shop_popup", 0, -1000, gui, -2).Picture(400, 250);
+			m.Shop_popup = Node("Shop_popup", 0, -1000, gui, -7).Picture(400, 250);
 			m.Diamond_popup = Digits("Diamond_popup", 33, 60, m.Shop_popup).gameObject;
 			Button("button_yes", -80, -60, m.Shop_popup, "Gui");
 			Button("button_no", 80, -60, m.Shop_popup, "Gui");
 
-			Button("done", 0, -100, Node("EndlessDialog", 0, -1000, gui, -2).Picture(500, 300), "Gui");
-			m.shareDialog = Node("ShareDialog", 20, -500, gui, -3).Picture(400, 250);
+			Button("done", 0, -100, Node("EndlessDialog", 0, -1000, gui, -7).Picture(500, 300), "Gui");
+			m.shareDialog = Node("ShareDialog", 20, -500, gui, -8).Picture(400, 250);
 			Button("button_done", 0, -80, m.shareDialog, "Gui");
 			return gui;
 		}
