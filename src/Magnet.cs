@@ -37,7 +37,7 @@ public class Magnet : Item {
 		}
 		// Runs on every Action call, so a portal does not pause the duration countdown.
 		time2+=Time.deltaTime;
-		if(time2>=TimeEffect) Destroy(gameObject);
+		if(time2>=TimeEffect) { playerLogic.Magnet=false; Destroy(gameObject); }
 
 	}
 
