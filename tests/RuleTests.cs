@@ -215,6 +215,32 @@ public class RuleTests {
 		return highest;
 	}
 
+	[Theory]
+	[InlineData("Magnet")]
+	[InlineData("SpeedUp")]
+	[InlineData("Shield")]
+	[InlineData("DoubleCoin")]
+	public void APowerUpEndsWhenItsUpgradedDurationRunsOut(string name) {
+		Play.Start();
+		Play.Data.MagnetDuration = Play.Data.ShieldDuration = Play.Data.DoubleCoinDuration = Play.Data.SpeedDuration = 2;
+		Play.Endless("forest_button", 1);
+		AbstractGameLogic logic = GameObject.Find("GameLogic").GetComponent<AbstractGameLogic>();
+		logic.rate = 0;
+		logic.portalDistance = 100000;
+		// Given as a magic box gives it.
+		ResourcesManager items = Singleton<ResourcesManager>.Instance;
+		GameObject item = Object.Instantiate(name == "Magnet" ? items.Magnet : name == "SpeedUp" ? items.Speedup : name == "Shield" ? items.Shield : items.DoubleCoin,
+			Play.Player.transform.position, Quaternion.identity) as GameObject;
+		item.name = name;
+		Engine.Frame();
+		Play.Until(() => Play.Running, 3);
+		PlayerLogic player = Play.Player;
+		Assert.True(player.Magnet || player.SpeedUp || player.Shield > 0 || player.DoubleCoin);
+
+		Play.Until(() => item == null, 5, true);
+		Assert.False(player.Magnet || player.SpeedUp || player.Shield > 0 || player.DoubleCoin);
+	}
+
 	[Fact]
 	public void DoubleCoinPaysTwiceAndTransmutesOneCoinToADiamond() {
 		Play.Start();
