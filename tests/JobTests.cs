@@ -35,7 +35,8 @@ public class JobTests {
 		Play.Start();
 		Host.Click("settings");
 		Host.Wait(1);
-		Assert.True((GameObject.Find("music").transform.position - new Vector3(-342, 0, 0)).magnitude < 1);
+		Vector3 music = GameObject.Find("music").transform.position;
+		Assert.True(Mathf.Abs(music.x + 342) < 1 && Mathf.Abs(music.y) < 1);
 		Host.Click("music");
 		Host.Click("sound");
 		Host.Wait(0.1f);

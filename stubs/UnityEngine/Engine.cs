@@ -292,7 +292,7 @@ namespace UnityEngine {
 			for (Type t = from.GetType(); t != stop && t != typeof(object); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					object value;
-					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+					if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
 						&& CopyValue(f.GetValue(from), map, out value)) {
 						f.SetValue(to, value);
 					}

@@ -47,8 +47,6 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
 
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
@@ -74,11 +72,7 @@ namespace UnityEngine {
 		/// </summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) {
 			BoxCollider hit = Colliders().Where(b => Holds(b.box, ray.origin)).OrderBy(b => b.box.center.z).FirstOrDefault();
-			hitInfo = new RaycastHit { collider = hit, point = ray.origin };
-			if (hit != null) {
-				hitInfo.point.z = hit.box.min.z;
-				hitInfo.distance = hitInfo.point.z - ray.origin.z;
-			}
+			hitInfo = new RaycastHit { collider = hit };
 			return hit != null;
 		}
 
@@ -94,8 +88,6 @@ namespace UnityEngine {
 				if ((layerMask & 1 << b.gameObject.layer) != 0 && !Holds(b.box, start) && Enters(b.box, start, end, out t) && t < best) {
 					best = t;
 					hitInfo.collider = b;
-					hitInfo.point = start + (end - start) * t;
-					hitInfo.distance = (end - start).magnitude * t;
 				}
 			}
 			return hitInfo.collider != null;
@@ -135,7 +127,6 @@ namespace UnityEngine {
 	/// </summary>
 	public class Camera : Behaviour {
 		public float orthographicSize = 240;
-		public bool orthographic = true;
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 

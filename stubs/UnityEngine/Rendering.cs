@@ -11,7 +11,6 @@ namespace UnityEngine {
 		[SerializeField] bool m_Enabled = true;
 		[SerializeField] string m_SortingLayerName = "Default";
 		[SerializeField] int m_SortingOrder;
-		[SerializeField] Material m_SharedMaterial;
 		Material own;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
@@ -22,7 +21,7 @@ namespace UnityEngine {
 		/// This renderer's own copy, made on first use.
 		/// </summary>
 		public Material material {
-			get { return own ?? (own = new Material(m_SharedMaterial ?? new Material(Shader.Find("Sprites/Default")))); }
+			get { return own ?? (own = new Material(Shader.Find("Sprites/Default"))); }
 			set { own = value; }
 		}
 
@@ -63,11 +62,6 @@ namespace UnityEngine {
 		public Color color = Color.white;
 
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) {
-			name = source.name;
-			shader = source.shader;
-			color = source.color;
-		}
 	}
 
 	public class Texture : Object {
@@ -135,11 +129,10 @@ namespace UnityEngine {
 	public class Sprite : Object {
 		public Texture2D texture { get; private set; }
 		public Rect textureRect { get; private set; }
-		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) {
-			return new Sprite { texture = texture, textureRect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture.name };
+			return new Sprite { texture = texture, textureRect = rect, pixelsPerUnit = pixelsPerUnit, name = texture.name };
 		}
 
 		internal static Sprite Blank(string name) {

@@ -21,7 +21,7 @@ namespace UnityEngine {
 		public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = value; } }
 	}
 
-	public enum KeyCode { None, Space, Mouse0 }
+	public enum KeyCode { Space, Mouse0 }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
