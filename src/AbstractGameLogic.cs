@@ -223,8 +223,8 @@ public abstract class AbstractGameLogic : MonoBehaviour {
 					}else{
 
 						if (Object().IdGold.Length > 0) {
-							// Random.Range with ints excludes the upper bound, so it is one past the
-							// last entry.
+							// Picks an entry from 1 to Length; Random.Range with ints excludes the
+							// upper bound.
 							int gold = Random.Range (1, Object().IdGold.Length + 1);
 							if (gold<=Object ().IdGold.Length) {
                                 int id = (int) Object().IdGold[gold-1].x;
