@@ -56,6 +56,7 @@ public class Stage4SceneSwitcher : AbstractStageSceneSwitcher {
 	}
 	
 	protected override void goToNextStage () {
+		if(GameObject.Find("Dido")) return;
 		Achievements.resetCoinPerStage ();
 		Load.Instance.Stage (1);
 		// The level count stops at GameManager.MAX_STAGE.

@@ -69,7 +69,12 @@ public class JobTests {
 		Play.Until(() => Play.Running);
 		Assert.Equal(1, Engine.LoadedScene);
 
-		for (int stage = 2; stage <= 4; stage++) {
+		Play.FinishStage();
+		Host.Click("button_next");
+		Host.Wait(1);
+		Host.Click("skip");
+		Play.Until(() => Engine.LoadedScene == 2 && Play.Running);
+		for (int stage = 3; stage <= 4; stage++) {
 			Play.FinishStage();
 			Play.NextStage(stage);
 		}
@@ -80,10 +85,9 @@ public class JobTests {
 		Host.Wait(1);
 		Assert.True(Play.Shown("done"));
 		Host.Click("done");
-		for (int i = 0; i < 6; i++) {
-			Host.Wait(0.5f);
-			Host.Tap();
-		}
+		Host.Wait(1);
+		Host.Click("skip");
+		Host.Click("skip");
 		Play.Until(() => Engine.LoadedScene == 1 && Play.Running);
 		Assert.Equal(2, Play.Manager.curLevel);
 

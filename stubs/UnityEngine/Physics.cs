@@ -68,10 +68,10 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// Hits the box under the ray's xy point, the nearest to the camera (smallest z) first.
+		/// Hits the box under the ray's xy point whose near face is nearest to the camera (smallest min z).
 		/// </summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) {
-			BoxCollider hit = Colliders().Where(b => Holds(b.box, ray.origin)).OrderBy(b => b.box.center.z).FirstOrDefault();
+			BoxCollider hit = Colliders().Where(b => Holds(b.box, ray.origin)).OrderBy(b => b.box.min.z).FirstOrDefault();
 			hitInfo = new RaycastHit { collider = hit };
 			return hit != null;
 		}
