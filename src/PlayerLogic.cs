@@ -295,7 +295,7 @@ public class PlayerLogic : Entity {
 
         gameMgr.goToStage((int)list[j]);      
         Singleton<DataMgr>.Instance.uData.Lenght = gameMgr.Lenght;
-        Singleton<DataMgr>.Instance.uData.currentEndlessSessionCoin = gameMgr.totalCoin();
+        Singleton<DataMgr>.Instance.uData.Combo = gameMgr.maxCombo;
         if (GoogleAnalytics.instance == null) {
             // Creates the analytics object on demand, because the calls below assume its instance
             // exists.

@@ -185,9 +185,12 @@ public class JobTests {
 		Play.Endless("forest_button", 1);
 		Assert.Equal(3, Play.Manager.curLevel);
 		FB.Login("publish_actions", r => { });
+		int coinsBefore = Play.Data.Coin;
 
 		Play.Until(() => Time.timeScale > 1, 10, true);
-		Play.Until(() => Engine.LoadedScene != 1, 30, true);
+		Play.Until(() => Play.Data.hasJumpedToPortal, 30, true);
+		int combo = Play.Manager.maxCombo;
+		Play.Until(() => Engine.LoadedScene != 1, 10);
 		float carried = Play.Data.Lenght;
 		Assert.True(carried > 0);
 		Play.Until(() => Play.Running, 10);
@@ -195,7 +198,10 @@ public class JobTests {
 		Assert.True(Play.Manager.Lenght >= carried);
 
 		Play.Die();
-		Assert.True(Play.Data.endlessScore > 0);
+		GameManager manager = Play.Manager;
+		Assert.True(combo > 0);
+		Assert.Equal((int)manager.Lenght * manager.pointPerPixel + Mathf.Pow(5, combo) + (Play.Data.Coin - coinsBefore) * manager.pointPerCoin,
+			Play.Data.currentScore);
 		Assert.Equal((int)Play.Data.currentScore, Play.Data.endlessScore);
 		Assert.Contains("\"score\":\"" + Play.Data.endlessScore + "\"", Play.Posted(FB.UserId + "/scores"));
 		Assert.Empty(Engine.Errors);
