@@ -199,8 +199,9 @@ public abstract class AbstractGameLogic : MonoBehaviour {
 
 				EndlessConfig = temp;
 
-				// Steps back one object so the index is valid for the newly chosen combo.
-				IdObject--;
+				// Steps back one object so the index is valid for the newly chosen combo; at a combo
+				// boundary it stays on the first object.
+				if (IdObject > 0) IdObject--;
 				IdCombo = Random.Range(0, EndlessConfig.Length);
 			}
 			// A new object is placed only while the player is within 600 units of the last

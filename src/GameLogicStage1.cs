@@ -119,14 +119,12 @@ public class GameLogicStage1 : AbstractGameLogic
 		pLogic.ObjState = ObjectState.DEAD;
 
         yield return new WaitForSeconds(0.5f);
-        // Per-frame step is fixed with the deltaTime of that one frame, so fall speed depends on
-        // the frame rate at that moment.
+        // The speeds are per second, so each frame moves by its own deltaTime.
         Vector2 finalTransform = new Vector2(speedX, speedY);
-        finalTransform *= Time.deltaTime;
 
         while (pLogic.transform.position.y > des)
         {
-            pLogic.transform.Translate(finalTransform);
+            pLogic.transform.Translate(finalTransform * Time.deltaTime);
             pLogic.transform.eulerAngles += new Vector3(0, 0, speedRot * Time.deltaTime);
             yield return new WaitForEndOfFrame();
         }
@@ -188,6 +186,7 @@ public class GameLogicStage1 : AbstractGameLogic
 
     void onDoneClicked(GameObject done)
     {
+        done.GetComponent<ButtonState>().Clicks -= onDoneClicked;
         StartCoroutine(removeDialogAndResume());
     }
 
@@ -199,6 +198,7 @@ public class GameLogicStage1 : AbstractGameLogic
         yield return new WaitForSeconds(0.5f);
 
         resume();
+        Destroy(dialog);
     }
 
     /// <summary>

@@ -102,16 +102,13 @@ public class GameLogicStage2 : AbstractGameLogic {
 		yield return new WaitForSeconds(0.5f);
 		removeGameObject(deadEffInstance);
 
-		// The step is scaled by the deltaTime of this one frame and reused on every later frame,
-		// so fall speed depends on the frame rate at this moment.
+		// The speeds are per second, so each frame moves by its own deltaTime.
 		Vector2 finalTransform = new Vector2(speedX, speedY);
-		finalTransform *= Time.deltaTime;
 
 		// Falls until 150 below groundY; if the player already starts below that, the loop is
 		// skipped and the splash appears at once.
 		while (pLogic.transform.position.y > des) {
-			pLogic.transform.Translate(finalTransform);
-			// Rotation uses the current deltaTime each frame, unlike the fixed translation step.
+			pLogic.transform.Translate(finalTransform * Time.deltaTime);
 			pLogic.transform.eulerAngles += new Vector3(0,0,speedRot*Time.deltaTime);
 			yield return new WaitForEndOfFrame();
 		}

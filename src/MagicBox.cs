@@ -57,7 +57,9 @@ public class MagicBox : MonoBehaviour {
 		
 		
 		// Power-ups the player already has are taken out of the pool; SpeedUp (1) is never
-		// removed, so the list is never empty.
+		// removed, so the list is never empty. The list starts whole at each touch, as a box that
+		// comes back from the pool must offer every power-up again.
+		list = new List<int> { 0, 1, 2, 3 };
 		if (pLogic.Magnet) {
 			list.Remove(0);	
 		}

@@ -133,6 +133,12 @@ public class PlayerLogic : Entity {
             distanceY = 0;
             gameMgr.updateStat(highestJump, longestJump);
         }
+        else
+        {
+            // A landing without a rise (a walk off a ledge) is no jump; its travel is dropped.
+            distanceX = 0;
+            distanceY = 0;
+        }
         lastX = transform.position.x;
         lastY = transform.position.y;
     }
@@ -465,7 +471,7 @@ public class PlayerLogic : Entity {
 
 	/// <summary>
 	/// Counts jumps chained within timecombo seconds of landing, up to 8. Each counted jump
-	/// shortens the window by 0.07 s, down to about 0.1 s.
+	/// shortens the window by 0.07 s, down to about 0.1 s, until the chain ends.
 	/// </summary>
 	private void CountCombo(){
         // After entering a portal the combo is frozen.
@@ -541,6 +547,7 @@ public class PlayerLogic : Entity {
             start = false;
             cancount = false;
             combo = 0;
+            timecombo = 0.5f;
         }
 	}
 

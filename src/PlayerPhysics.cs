@@ -81,9 +81,9 @@ public class PlayerPhysics : MonoBehaviour {
             float y = p.y + c.y + s.y/2 * direction;
 
             Vector2 rayBefore = new Vector2(x, y);
-            // Only skinY beyond the edge is probed, not the full step. A fast fall can pass
-            // through thin ground.
-            Vector2 rayAfter = new Vector2(x, y + direction * skinY);
+            // The probe reaches skinY beyond this step's move, so a fall of more than skinY a step
+            // still finds the ground.
+            Vector2 rayAfter = new Vector2(x, y + direction * (skinY + Mathf.Abs(deltaY)));
 
             // y-axis first
             Debug.DrawLine(rayBefore, rayAfter);
@@ -93,7 +93,8 @@ public class PlayerPhysics : MonoBehaviour {
 				platform = hit.transform;
 				platformPositionOld = platform.position;
 
-				deltaY = 0;
+				// Moves up to skinY short of what was hit, and no further back than where it is.
+				deltaY = direction * Mathf.Max(hit.distance - skinY, 0);
 				grounded = true;
 				if (platform.tag == ObjectTag.GroundObstacle) {
 					if (owner && owner.tag == ObjectTag.Player) {
@@ -160,7 +161,8 @@ public class PlayerPhysics : MonoBehaviour {
 		// by walls too.
 		if (deltaX != 0 || deltaPlatformPos.x != 0) {
 			for (int i = 0; i < collisionDivisionsY; i++) {
-				float direction = Mathf.Sign(deltaX);
+				// Probes the way of the whole move, the carrying platform's included.
+				float direction = Mathf.Sign(deltaX + deltaPlatformPos.x);
 				float x = p.x + c.x + s.x/2 * direction;
 				float y = p.y + c.y - s.y/2 + s.y / (collisionDivisionsY-1) * i;
 
@@ -215,6 +217,7 @@ public class PlayerPhysics : MonoBehaviour {
 
 
 					deltaX = 0;
+					deltaPlatformPos.x = 0;
 					movementStopped = true;
 					break;
 				}

@@ -125,6 +125,18 @@ public class RuleTests {
 	}
 
 	[Fact]
+	public void AGoldRunAfterAPortalHandsBackToTheCombosAtAComboBoundary() {
+		Play.Start();
+		Play.Data.hasJumpedToPortal = true;
+		Play.Endless("forest_button", 1);
+		// Gold combos without objects keep the spawning at a combo boundary till the run ends.
+		GameObject.Find("GameLogic").GetComponent<AbstractGameLogic>().portalGoldConfig[0].Object = new ObjectCombo[0];
+		Play.Until(() => !Play.Data.hasJumpedToPortal, 10, true);
+		Host.Wait(0.1f);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void TransmuteStaysLockedUntilAThousandMetersOfNewTravel() {
 		Play.Start();
 		Play.Endless("forest_button", 1);
@@ -181,9 +193,30 @@ public class RuleTests {
 		Host.Wait(0.1f);
 		Assert.Equal("combo_0", GameObject.Find("Combo").GetComponent<SpriteRenderer>().sprite.name);
 
-		Host.Wait(1);
+		Host.Wait(0.5f);
 		Assert.Equal(0, Play.Player.combo);
 		Assert.Equal(2, Play.Manager.maxCombo);
+
+		// A new chain, begun over the first obstacle, has the whole window again: a jump 0.32 s
+		// after landing still counts.
+		Play.Until(() => Play.X > 700, 3, true);
+		Play.Until(() => Play.Player.GetComponent<PlayerPhysics>().grounded, 1);
+		Host.Wait(0.32f);
+		Host.Tap();
+		Assert.Equal(2, Play.Player.combo);
+	}
+
+	[Fact]
+	public void AFallOfMoreThanTheSkinAStepLandsOnTheGround() {
+		Play.Start();
+		Play.Classic();
+		// Back down at about 1550 px/s: 31 px a step, past the 20 px skin.
+		Play.Player.jumpHeight[0] = 1550;
+		float ground = GameObject.Find("ground").GetComponent<BoxCollider>().bounds.max.y;
+		Host.Tap();
+		Play.Until(() => !Play.Player.GetComponent<PlayerPhysics>().grounded, 1);
+		Play.Until(() => Play.Player.GetComponent<PlayerPhysics>().grounded, 3);
+		Assert.True(Play.Player.GetComponent<BoxCollider>().bounds.min.y >= ground);
 	}
 
 	[Fact]
@@ -239,6 +272,48 @@ public class RuleTests {
 
 		Play.Until(() => item == null, 5, true);
 		Assert.False(player.Magnet || player.SpeedUp || player.Shield > 0 || player.DoubleCoin);
+	}
+
+	[Fact]
+	public void AMagicBoxBackFromThePoolOffersEveryPowerUpAgain() {
+		Play.Start();
+		Play.Data.MagnetDuration = Play.Data.ShieldDuration = Play.Data.DoubleCoinDuration = Play.Data.SpeedDuration = 1;
+		Play.Endless("forest_button", 1);
+		// No more boxes, obstacles or portals than those laid out already.
+		AbstractGameLogic logic = GameObject.Find("GameLogic").GetComponent<AbstractGameLogic>();
+		logic.rate = 0;
+		logic.portalDistance = 100000;
+		ObjectCombo none = new ObjectCombo { spwanData = new SpwanConfig { type = SpwanConfig.ObjectType.None }, IdGold = new Vector2[0] };
+		logic.EndlessConfig = new[] { new EndlessConfig { Object = new[] { none } } };
+		foreach (GameObject level in Engine.Live().Where(go => go.GetComponent<MagicBox>() != null)) {
+			Object.Destroy(level);
+		}
+		PlayerLogic player = Play.Player;
+		player.Magnet = player.DoubleCoin = true;
+		player.Shield = 1;
+		GameObject box = PoolManager.Spawn("MagicBox");
+		Assert.Equal("SpeedUp", Open(box));
+
+		player.Magnet = player.DoubleCoin = false;
+		player.Shield = 0;
+		string given = "SpeedUp";
+		for (int i = 0; i < 4 && given == "SpeedUp"; i++) {
+			Assert.Same(box, PoolManager.Spawn("MagicBox"));
+			given = Open(box);
+		}
+		Assert.NotEqual("SpeedUp", given);
+	}
+
+	/// <summary>
+	/// Puts the box on the player and gives the name of the power-up it brings, once that is over.
+	/// </summary>
+	static string Open(GameObject box) {
+		box.transform.position = Play.Player.transform.position + new Vector3(40, 0, 0);
+		Play.Until(() => Engine.Live().Any(go => go.GetComponent<Item>() != null), 3);
+		Item item = Engine.Live().Select(go => go.GetComponent<Item>()).First(i => i != null);
+		string name = item.name;
+		Play.Until(() => item == null, 10, true);
+		return name;
 	}
 
 	[Fact]

@@ -47,6 +47,7 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Collider collider;
+		public float distance;
 
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
@@ -90,6 +91,8 @@ namespace UnityEngine {
 					hitInfo.collider = b;
 				}
 			}
+			// In the xy plane, as the stand-in ignores z.
+			hitInfo.distance = best * (float)Math.Sqrt((end.x - start.x) * (end.x - start.x) + (end.y - start.y) * (end.y - start.y));
 			return hitInfo.collider != null;
 		}
 
