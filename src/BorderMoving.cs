@@ -44,9 +44,9 @@ public class BorderMoving : MonoBehaviour {
             }
             else
             {
-                // index only advances while an End handler is attached, so the reported index
-                // counts legs seen by a subscriber, not legs finished.
-                if (End != null)
+                // End reports each reached waypoint once, with its leg's index, and not again
+                // during the delay that follows.
+                if (End != null && index == size - movingPositions.Count)
                 {
                     End(index);
                     index++;
@@ -54,8 +54,8 @@ public class BorderMoving : MonoBehaviour {
 
                 Vector2 pos = (Vector2)movingPositions[0];
                 this.gameObject.transform.position = pos;
-                // During the delay this branch runs every step, so End fires again each
-                // FixedUpdate until the delay for this leg has passed.
+                // During the delay this branch runs every step until the delay for this leg has
+                // passed.
                 if (delay.Count > 0)
                 {
                     if (time - (float)movingDurations[0] < (float)delay[0])

@@ -47,6 +47,8 @@ public class ButtonHighlight : MonoBehaviour {
         RaycastHit hitInfo;
         if (Input.GetMouseButtonDown(0)) {
             buttonDown = true;
+            // A press that hits nothing forgets the last pressed button.
+            mouseDownButton = null;
             // Needs a 3D collider, since Physics.Raycast does not hit 2D colliders.
             if (Physics.Raycast(ray, out hitInfo, Mathf.Infinity)) {
 				mouseDownButton = hitInfo.transform;
@@ -56,8 +58,7 @@ public class ButtonHighlight : MonoBehaviour {
 			buttonDown = false;
 			if(Physics.Raycast(ray, out hitInfo, Mathf.Infinity)) {
 				mouseOverButton = hitInfo.transform;
-				// A click counts only if press and release both hit this button; mouseDownButton
-				// keeps the last press that hit anything.
+				// A click counts only if press and release both hit this button.
 				if(mouseOverButton == this.transform && mouseOverButton == mouseDownButton) {
 					// Clicks fires before the toggle, so handlers still read the old state.
 					if(Clicks != null) {

@@ -51,6 +51,8 @@ public class ButtonState : MonoBehaviour {
 			if (Input.GetMouseButtonDown(0))
 			{
 				buttonDown = true;
+				// A press that hits nothing forgets the last pressed button.
+				mouseDownButton = null;
 				if(Physics.Raycast(ray, out hitInfo, Mathf.Infinity))
 				{
 					mouseDownButton = hitInfo.transform;

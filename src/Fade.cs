@@ -17,8 +17,8 @@ public class Fade : MonoBehaviour {
 		this.renderer = this.gameObject.GetComponent<SpriteRenderer>();
 		if (renderer != null) {
 			color = renderer.color;
+			renderer.color = new Color (color.r, color.g, color.b, srcOpacity);
 		}
-		renderer.color = new Color (color.r, color.g, color.b, srcOpacity);
 		// This is an unscaled clock, so the fade advances independently of Time.timeScale.
 		lastime = Time.realtimeSinceStartup;
 	}
@@ -30,13 +30,12 @@ public class Fade : MonoBehaviour {
 		realtime = Time.realtimeSinceStartup - lastime;
 		lastime = Time.realtimeSinceStartup;
 		time += realtime;
-		// Fading up ramps from 0 to dstOpacity. Fading down ramps from srcOpacity to 0, and alpha
-		// snaps to dstOpacity once duration has passed.
+		// Alpha ramps from srcOpacity to dstOpacity, and is dstOpacity once duration has passed.
 		if (time < duration) {
 			if (dstOpacity > srcOpacity) {
-				alpha = time / duration * dstOpacity;
+				alpha = srcOpacity + time / duration * (dstOpacity - srcOpacity);
 			} else if (dstOpacity < srcOpacity) {
-				alpha = srcOpacity - time / duration * srcOpacity;
+				alpha = srcOpacity - time / duration * (srcOpacity - dstOpacity);
 			}
 		} else {
 			alpha = dstOpacity;

@@ -13,10 +13,9 @@ public class Font : MonoBehaviour {
 
 	protected Dictionary<int, Char> map;
 	/// <summary>
-	/// Static and loaded once; every Font instance uses the sprites of whichever fontTexture loaded
-	/// first.
+	/// The sprites of this instance's fontTexture.
 	/// </summary>
-	protected static Object[] myTextures;
+	protected Object[] myTextures;
 	protected Vector3 originalPos;
 	
 	private float height = 41f;
@@ -110,7 +109,7 @@ public class Font : MonoBehaviour {
 	
 	protected virtual void init(){
 
-		// map is per instance, but myTextures is reloaded each time init runs.
+		// map and myTextures are per instance, loaded when the map is built.
 		if (map == null) {
 			myTextures = Resources.LoadAll (fontTexture) as Object[];
 			map = new Dictionary<int, Char>();

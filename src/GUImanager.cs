@@ -271,7 +271,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
         // enable fade screen
         if (fade != null && fade.isCompleted() && black)
         {
-            black.SetActive(false);
+            Destroy(black);
         }
 
         // Instance Score
@@ -1015,8 +1015,8 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
         if (obj.maxCombo != 0)
         {
             yield return new WaitForSeconds(1.5f);
-            // Uses <=, so the count runs one step past maxCombo. The final shown combo part may
-            // slightly exceed 5^maxCombo until the coin phase recomputes it.
+            // Uses <=, so the count runs one step past maxCombo; the shown score then snaps to
+            // the exact 5^maxCombo part.
             while (comboJump_number.point <= obj.maxCombo)
             {
                 comboJump_number.point += obj.maxCombo * Time.deltaTime;
@@ -1027,6 +1027,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
                 yield return new WaitForEndOfFrame();
                 ScoreEffect.SetActive(false);
             }
+            GameOver_scoreLogic.point = (int)((int)obj.Lenght * obj.pointPerPixel + Mathf.Pow(5, obj.maxCombo));
         }
         if (Coin_number.point == 0)
         {
@@ -1145,10 +1146,12 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
 
     /// <summary>
     /// Each call instantiates a new "Sceneblack" overlay, fading it from 0 to 0.8 opacity over 1 s,
-    /// and replaces the black reference.
+    /// and replaces the black reference. The last fade-out is done with, so FixedUpdate leaves the
+    /// new overlay alone until FadeOut fades it.
     /// </summary>
     private void FadeIn()
     {
+        this.fade = null;
         black = Instantiate(Resources.Load("Prefabs/Scene/SceneBlack"), new Vector2(camera.transform.position.x, 0), Quaternion.identity) as GameObject;
         black.transform.name = "Sceneblack";
         black.GetComponent<SpriteRenderer>().sortingLayerName = "GUI";
@@ -1160,8 +1163,8 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
     }
     /// <summary>
     /// FadeOut works on the overlay found by name, which is the one FadeIn created. It does nothing
-    /// without an overlay or a Fade component, and stores the Fade it finds so FixedUpdate can hide
-    /// the overlay when done.
+    /// without an overlay or a Fade component, and stores the Fade it finds so FixedUpdate can
+    /// destroy the overlay when done.
     /// </summary>
     public void FadeOut(float duration)
     {

@@ -17,7 +17,7 @@ public class Move : MonoBehaviour {
 	void Start () {
 	
 		posTrans=new Vector3(Camera.main.transform.position.x+posEnd.x,Camera.main.transform.position.y+posEnd.y,posEnd.z);
-		posStart=new Vector3(transform.position.x+Camera.main.transform.position.x,Camera.main.transform.position.y+transform.position.y,posEnd.z);
+		posStart=new Vector3(transform.position.x,transform.position.y,posEnd.z);
 	}
 	
 	// Update is called once per frame

@@ -33,10 +33,10 @@ public class SkeletonFade : MonoBehaviour {
 		time += Time.deltaTime;
 		if (time < duration) {
 			if (dstOpacity > srcOpacity) {
-				this.alpha = time / duration * dstOpacity;
+				this.alpha = srcOpacity + time / duration * (dstOpacity - srcOpacity);
 			} else if (dstOpacity < srcOpacity) {
 				// Halfway through the default fade, alpha is 1 - 0.5 = 0.5.
-				this.alpha = srcOpacity - time / duration * srcOpacity;
+				this.alpha = srcOpacity - time / duration * (srcOpacity - dstOpacity);
 			}
 		} else {
 			this.alpha = dstOpacity;

@@ -21,8 +21,7 @@ class SocialDido : IAchievements
             return;
         }
 
-        // Unlocks only when the count equals the target exactly, not above it.
-        if (DataMgr.Instance.uData.fbSharingCount != Achievements.SOCIAL_DIDO_SHARE) {
+        if (DataMgr.Instance.uData.fbSharingCount < Achievements.SOCIAL_DIDO_SHARE) {
             return;
         }
         

@@ -176,6 +176,10 @@ public class JobTests {
 		Host.Wait(0.5f);
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(Play.X > x + 100);
+
+		// The game over darkens the screen after a pause too.
+		Play.Die();
+		Assert.True(Play.Shown("Sceneblack"));
 		Assert.Empty(Engine.Errors);
 	}
 

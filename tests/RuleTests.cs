@@ -45,6 +45,33 @@ public class RuleTests {
 	}
 
 	[Fact]
+	public void EachFontDrawsWithItsOwnTexture() {
+		Play.Start();
+		Font score = new GameObject("score").AddComponent<Font>();
+		score.fontTexture = "Fonts/score";
+		score.content = "1";
+		Font progress = new GameObject("progress").AddComponent<Font>();
+		progress.fontTexture = "Fonts/progress";
+		progress.content = "1";
+		Engine.Frame();
+		score.recreate("2");
+		Engine.Frame();
+		Assert.Equal("score_28", score.GetComponentInChildren<SpriteRenderer>().sprite.name);
+	}
+
+	[Fact]
+	public void ABorderReportsEachWaypointOnceThoughItWaitsThere() {
+		Play.Start();
+		BorderMoving border = new GameObject("border").AddComponent<BorderMoving>();
+		border.setMoving(new System.Collections.ArrayList { new Vector2(0, 100), new Vector2(0, 200) },
+			new System.Collections.ArrayList { 0.1f, 0.1f }, new System.Collections.ArrayList { 0.3f });
+		System.Collections.Generic.List<int> reached = new System.Collections.Generic.List<int>();
+		border.End += reached.Add;
+		Host.Wait(1);
+		Assert.Equal(new[] { 0, 1 }, reached);
+	}
+
+	[Fact]
 	public void ThePoolReusesADespawnedObjectWholeAndDropsOnesDestroyedByALoad() {
 		Play.Start();
 		Play.Classic();
