@@ -66,7 +66,7 @@ public class Font : MonoBehaviour {
 
 			Char ch;
 			// Characters not in the map are logged and skipped, and take no width.
-			if(!map.TryGetValue((int)c, out ch) || ch == null){
+			if(!map.TryGetValue(c, out ch) || ch == null){
 				Debug.LogError("Unexpected character: "+c);
 				continue;
 			}
@@ -74,7 +74,7 @@ public class Font : MonoBehaviour {
 			GameObject hud = new GameObject();
 			charObjects.Add(hud);
 
-			SpriteRenderer sr = hud.AddComponent<SpriteRenderer>() as SpriteRenderer;
+			SpriteRenderer sr = hud.AddComponent<SpriteRenderer>();
 
 			// Offset by one, assuming LoadAll puts the texture first and its slices after it.
 			Sprite s = (Sprite)myTextures[ch.texture+1];
@@ -111,7 +111,7 @@ public class Font : MonoBehaviour {
 
 		// map and myTextures are per instance, loaded when the map is built.
 		if (map == null) {
-			myTextures = Resources.LoadAll (fontTexture) as Object[];
+			myTextures = Resources.LoadAll (fontTexture);
 			map = new Dictionary<int, Char>();
 			
 			put('0', 26, 17f, 17f, 5f);
@@ -188,6 +188,6 @@ public class Font : MonoBehaviour {
 	protected void put(char myChar, int texture, float width, float visualWidth, float offsetX){
 		Char c = new Char(texture, width, visualWidth, offsetX);
 		// Add throws on a repeated character, so each key may be put only once.
-		map.Add((int)myChar, c);
+		map.Add(myChar, c);
 	}
 }

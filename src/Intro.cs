@@ -101,7 +101,7 @@ public class Intro: AbstractSceneSwitcher {
         animName.Add(0.3f);
         topBorder =
           Instantiate(Resources.Load("Prefabs/Scene/SceneBorder"),
-         new Vector2(((Component) camera).transform.position.x, 405), // Top
+         new Vector2(camera.transform.position.x, 405), // Top
         Quaternion.identity) as GameObject;
         topBorder.renderer.sortingLayerName = "TopEffects";
         BorderMoving borderMove = topBorder.AddComponent<BorderMoving>();
@@ -120,7 +120,7 @@ public class Intro: AbstractSceneSwitcher {
         animName2.Add(0.3f);
         botBorder =
             Instantiate(Resources.Load("Prefabs/Scene/SceneBorder"),
-         new Vector2(((Component) camera).transform.position.x, -405), // Bottom
+         new Vector2(camera.transform.position.x, -405), // Bottom
         Quaternion.identity) as GameObject;
         botBorder.renderer.sortingLayerName = "TopEffects";
         // A -1 y scale mirrors the shared border prefab for the bottom edge.
@@ -181,7 +181,7 @@ public class Intro: AbstractSceneSwitcher {
         whiteFade.setDuration(0.5f);
         whiteFade.setDstOpacity(1f);
         whiteFade.setSrcOpacity(0f);
-        white.transform.position = new Vector3(white.transform.position.x+(camera).transform.position.x, white.transform.position.y, 0);
+        white.transform.position = new Vector3(white.transform.position.x+camera.transform.position.x, white.transform.position.y, 0);
     }
 
     void Update() {

@@ -133,7 +133,7 @@ public class Item : MonoBehaviour {
 	
 	public void FadeIn() {
 		black = Instantiate(Resources.Load("Prefabs/Scene/SceneBlack"), new Vector3(Camera.main.transform.position.x, 0, 0), Quaternion.identity) as GameObject;
-		fade = (Fade)black.AddComponent<Fade>();
+		fade = black.AddComponent<Fade>();
 		black.renderer.sortingLayerName = "GUI";
 		fade.setDstOpacity(0.7f);
 		fade.setSrcOpacity(0.0f);

@@ -486,7 +486,7 @@ public class Main : MonoBehaviour, ISceneSwitchable {
   }
 
   private void IAP() {
-    GameObject storeEvents = Instantiate((GameObject)Resources.Load("Prefabs/StoreEvents"), Vector3.zero, Quaternion.identity) as GameObject;
+    GameObject storeEvents = Instantiate(Resources.Load("Prefabs/StoreEvents"), Vector3.zero, Quaternion.identity) as GameObject;
     storeEvents.name = "StoreEvents";
     storeEvents.AddComponent<Store>();
     DontDestroyOnLoad(storeEvents);

@@ -95,19 +95,19 @@ public class Number : MonoBehaviour {
 		// A higher digit is set only when the number reaches that place or the digit is nonzero,
 		// so leading zeros keep their current sprite.
 		if (point >= 100 || (point < 100 && d > 0)) {
-			RenderSprite(getRender(obj[0]), (int) d);
+			RenderSprite(getRender(obj[0]), d);
 		}
 		if (point >= 1000 || (point < 1000 && c > 0)) {
-			RenderSprite(getRender(obj[1]), (int) c);
+			RenderSprite(getRender(obj[1]), c);
 		}
 		if (point >= 10000 || (point < 10000 && b > 0)) {
-			RenderSprite(getRender(obj[2]), (int) b);
+			RenderSprite(getRender(obj[2]), b);
 		}
 		if (point >= 10000 || (point < 100000 && a > 0)) {
-			RenderSprite(getRender(obj[3]), (int) a);
+			RenderSprite(getRender(obj[3]), a);
 		}
 		if (point >= 100000) {
-			RenderSprite(getRender(obj[4]), (int) abc);
+			RenderSprite(getRender(obj[4]), abc);
 		}
 
 	}

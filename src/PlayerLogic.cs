@@ -92,7 +92,7 @@ public class PlayerLogic : Entity {
     }
 
     void Update () {
-        if (gameMgr.getGameState() == (int)GameState.START)
+        if (gameMgr.getGameState() == GameState.START)
         {
             updateInput();
             updateFlip();
@@ -101,7 +101,7 @@ public class PlayerLogic : Entity {
 	}
 
     void FixedUpdate () {
-        if (gameMgr.getGameState() == (int)GameState.START)
+        if (gameMgr.getGameState() == GameState.START)
         {
 			CountCombo();
             updateMove();
@@ -235,7 +235,7 @@ public class PlayerLogic : Entity {
                 col.gameObject.tag == ObjectTag.DeadLine)
             {
                 // The achievement counter is bumped even when a shield or speed-up prevents death.
-                if (col.gameObject.name.Contains (Achievements.CRASH_AND_FALL_MOB) && gameMgr.getGameState () == (int)GameState.START) {
+                if (col.gameObject.name.Contains (Achievements.CRASH_AND_FALL_MOB) && gameMgr.getGameState () == GameState.START) {
                     Singleton<DataMgr>.Instance.uData.deadBySeaLion2++;
                 }
                 // While sped up, obstacles are ignored and only the dead line kills.
@@ -251,7 +251,7 @@ public class PlayerLogic : Entity {
             }
             if (col.gameObject.tag == ObjectTag.Portal)
             {
-                if (gameMgr.getGameState() == (int)GameState.END)
+                if (gameMgr.getGameState() == GameState.END)
                 {
                     return;
                 }
@@ -332,7 +332,7 @@ public class PlayerLogic : Entity {
     }
 
     public void dead() {
-        if (gameMgr.getGameState() == (int)GameState.START)
+        if (gameMgr.getGameState() == GameState.START)
         {
             // Death happens only with no shield left. At shield 1 the player is flagged, and the
             // shield is spent on trigger exit.

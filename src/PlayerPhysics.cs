@@ -59,7 +59,7 @@ public class PlayerPhysics : MonoBehaviour {
 	public void Move(Vector2 moveAmount, float moveDirX){
 		float deltaY = moveAmount.y;
 		float deltaX = moveAmount.x;
-		Vector2 p = (Vector2)transform.position;
+		Vector2 p = transform.position;
 
 		if(platform) {
 			deltaPlatformPos = platform.position - platformPositionOld;
@@ -208,7 +208,7 @@ public class PlayerPhysics : MonoBehaviour {
 								p1.isCollision = true;
 							} else {
 								Destroy (hit.collider.gameObject);
-								GameObject g = (GameObject)Instantiate ((GameObject)Resources.Load ("Prefabs/Item/rockbreak"), hit.collider.gameObject.transform.position, Quaternion.identity);
+								GameObject g = (GameObject)Instantiate (Resources.Load ("Prefabs/Item/rockbreak"), hit.collider.gameObject.transform.position, Quaternion.identity);
 								Destroy (g, 0.4f);
 								p1.pLogic.Shield--;
 							}

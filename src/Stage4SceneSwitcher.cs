@@ -29,7 +29,7 @@ public class Stage4SceneSwitcher : AbstractStageSceneSwitcher {
 		this.platform = GameObject.Find ("FlyPlatform");
 		this.platformLogic = platform.GetComponent<FlyPlatformLogic> ();
 		
-		this.switchable = GUImanager.Instance as ISceneSwitchable;
+		this.switchable = GUImanager.Instance;
 		this.switchable.setScreenSwitcher (this);
 		// The stage index is reset to 0 so play continues from the first stage.
 		this.gameMgr.curStage = 0;
