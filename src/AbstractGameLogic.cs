@@ -308,8 +308,7 @@ public abstract class AbstractGameLogic : MonoBehaviour {
 	}
 	
 	protected GameObject addGameObject(GameObject type, Vector3 pos, Quaternion qua) {
-		GameObject go = Instantiate(type, pos, qua) as GameObject;		
-		return go;
+		return Instantiate(type, pos, qua) as GameObject;
 	}
 	
 	protected void removeGameObject(GameObject target) {

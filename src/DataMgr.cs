@@ -61,8 +61,7 @@ public class DataMgr : Singleton<DataMgr> {
 		// With no resolver, the reader fetches no external entities or DTDs named in the stored
 		// XML.
 		reader.XmlResolver = null;
-		T deserializedObject = (T)xs.Deserialize(reader);
-        return deserializedObject;
+		return (T)xs.Deserialize(reader);
 	}
 
     private static T createInstance<T>()

@@ -9,8 +9,5 @@ public class EffectLogic : MonoBehaviour
 	void Start () 
 	{
 		skeletonAnimation = GetComponent<SkeletonAnimation>();
-
-		// The array is built but not used.
-		string[] StateList = new string[skeletonAnimation.skeleton.Data.Animations.Count+1];
 	}
 }

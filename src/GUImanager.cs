@@ -429,7 +429,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
                     // prefab before it is used on the next line.
                     if (GoogleAnalytics.instance == null)
                     {
-                        GameObject ga = Instantiate(Resources.Load("Prefabs/GA")) as GameObject;
+                        Instantiate(Resources.Load("Prefabs/GA"));
                     }
                     string label = string.Format("stage_{0}_{1}", gameLogic.getStage(), obj.curLevel);
                     GoogleAnalytics.instance.trackEvent("item", "use", label, 1L);
@@ -591,7 +591,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
         {
             if (GoogleAnalytics.instance == null)
             {
-                GameObject ga = Instantiate(Resources.Load("Prefabs/GA")) as GameObject;
+                Instantiate(Resources.Load("Prefabs/GA"));
             }
             string stageSring = string.Format("stage_{0}_{1}", gameLogic.getStage(), obj.curLevel);
 
@@ -698,26 +698,26 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
         SoundEffect.Instance.RebirthSound();
         if (obj.curStage == 1)
         {
-            GameObject rebirth = Instantiate(Resources.Load("Prefabs/Rebirth"), new Vector3(player.transform.position.x, player.transform.position.y - 15, -2), Quaternion.identity) as GameObject;
+            Instantiate(Resources.Load("Prefabs/Rebirth"), new Vector3(player.transform.position.x, player.transform.position.y - 15, -2), Quaternion.identity);
         }
         if (obj.curStage == 2)
         {
-            GameObject rebirth = Instantiate(Resources.Load("Prefabs/Rebirth"), new Vector3(camera.transform.position.x - 190, -175, -2), Quaternion.identity) as GameObject;
+            Instantiate(Resources.Load("Prefabs/Rebirth"), new Vector3(camera.transform.position.x - 190, -175, -2), Quaternion.identity);
         }
         if (obj.curStage == 3)
         {
             if (player)
             {
-                GameObject rebirth = Instantiate(Resources.Load("Prefabs/Rebirth"), new Vector3(player.transform.position.x, player.transform.position.y - 15, -2), Quaternion.identity) as GameObject;
+                Instantiate(Resources.Load("Prefabs/Rebirth"), new Vector3(player.transform.position.x, player.transform.position.y - 15, -2), Quaternion.identity);
             }
             else
             {
-                GameObject rebirth = Instantiate(Resources.Load("Prefabs/Rebirth"), new Vector3(camera.transform.position.x - 190, -180, -2), Quaternion.identity) as GameObject;
+                Instantiate(Resources.Load("Prefabs/Rebirth"), new Vector3(camera.transform.position.x - 190, -180, -2), Quaternion.identity);
             }
         }
         if (obj.curStage == 4)
         {
-            GameObject rebirth = Instantiate(Resources.Load("Prefabs/Rebirth"), new Vector3(camera.transform.position.x - 190, -160, -2), Quaternion.identity) as GameObject;
+            Instantiate(Resources.Load("Prefabs/Rebirth"), new Vector3(camera.transform.position.x - 190, -160, -2), Quaternion.identity);
         }
         yield return new WaitForSeconds(1.6f); // Wait Rebirth Animation!!
         isRebirth = true;
@@ -1168,7 +1168,6 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
     /// </summary>
     public void FadeOut(float duration)
     {
-        float afterDist = 0f;
         GameObject black = GameObject.Find("Sceneblack");
         if (black == null)
         {
@@ -1295,7 +1294,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
     {
         if (GoogleAnalytics.instance == null)
         {
-            GameObject ga = Instantiate(Resources.Load("Prefabs/GA")) as GameObject;
+            Instantiate(Resources.Load("Prefabs/GA"));
         }
         GoogleAnalytics.instance.trackEvent(category, action, label, 1L);
     }

@@ -54,12 +54,12 @@ public class GameLogicStage2 : AbstractGameLogic {
 		case SpwanConfig.ObjectType.S2_M3:
 			// Octopus and pelican keep the prefab's own height instead of groundY.
 			pos.y = octopus.transform.position.y;
-			var m3 = addGameObject( octopus, new Vector2(pos.x, pos.y), Quaternion.identity);
+			addGameObject( octopus, new Vector2(pos.x, pos.y), Quaternion.identity);
 				break;
 
 		case SpwanConfig.ObjectType.S2_M4:
 			pos.y = pelican.transform.position.y;
-			var m4 = addGameObject( pelican, new Vector2(pos.x, pos.y), Quaternion.identity);
+			addGameObject( pelican, new Vector2(pos.x, pos.y), Quaternion.identity);
 			break;
 			
 		case SpwanConfig.ObjectType.PORTAL:

@@ -29,12 +29,12 @@ public class GameLogicStage4 : AbstractGameLogic {
 		case SpwanConfig.ObjectType.S4_M1:
 			// Cloud heights are per level; the arrays must cover curLevel, which is 1-based.
 			pos.y = CloudY1[(curLevel-1)];
-			var m1 = addGameObject( mobA, pos, Quaternion.identity);
+			addGameObject( mobA, pos, Quaternion.identity);
 			break;
 			
 		case SpwanConfig.ObjectType.S4_M2:
 			pos.y = CloudY2[(curLevel-1)];
-			var m2 = addGameObject( mobB, pos, Quaternion.identity);
+			addGameObject( mobB, pos, Quaternion.identity);
 			break;
 			
 		case SpwanConfig.ObjectType.S4_M3:

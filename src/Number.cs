@@ -114,9 +114,7 @@ public class Number : MonoBehaviour {
 	
 	//memanggil gameObject sesuai dengan type dan menentukan spawnpoint
 	protected GameObject addGameObject(GameObject type, Vector3 pos, Quaternion qua){
-		GameObject obj = Instantiate(type, pos, qua) as GameObject;
-
-		return obj;
+		return Instantiate(type, pos, qua) as GameObject;
 	}
 
 	SpriteRenderer getRender(GameObject gameobj){

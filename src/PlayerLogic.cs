@@ -305,7 +305,7 @@ public class PlayerLogic : Entity {
         if (GoogleAnalytics.instance == null) {
             // Creates the analytics object on demand, because the calls below assume its instance
             // exists.
-            GameObject ga = Instantiate(Resources.Load("Prefabs/GA")) as GameObject;
+            Instantiate(Resources.Load("Prefabs/GA"));
         }
         string stageSring = string.Format("stage_{0}_{1}", gameLogic.getStage(), gameMgr.curLevel);
         float[] range = GoogleAnalytics.instance.rangeFor(Singleton<DataMgr>.Instance.uData.endlessDistanceForGa);
