@@ -24,8 +24,8 @@ public class BasicMove : MonoBehaviour {
 
     void FixedUpdate () {
 
-        // Movement happens only while the game state is 0.
-        if (gameMgr.getGameState() != 0) {
+        // Movement happens only while the game is running.
+        if (gameMgr.getGameState() != GameManager.RUNNING) {
             return;
         }
         

@@ -37,7 +37,7 @@ public class Shield : Item {
 		if(playerLogic.isDead) DestroyObj();
 		
 		if(playerLogic.CollisionPortal){
-			if(gmr.getGameState()==2)playerLogic.isDead=true;
+			if(gmr.getGameState()==GameManager.PAUSED)playerLogic.isDead=true;
 
 		}
 	}
