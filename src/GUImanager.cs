@@ -86,7 +86,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
     private bool showfacebook = false;
     private bool showscore = false;
 
-    private GameManager obj;
+    private GameManager gameMgr;
     private bool isRebirth = false;
 
     private GameObject sound;
@@ -138,7 +138,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
         facebook = ((GameObject)Instantiate(Resources.Load("Prefabs/Facebook"), Vector3.zero, Quaternion.identity)).GetComponent<Social>();
         
         // Find scrpit
-        obj = GameObject.Find("GameManager").GetComponent<GameManager>();
+        gameMgr = GameObject.Find("GameManager").GetComponent<GameManager>();
         gameLogic = GameObject.FindWithTag(ObjectTag.GameLogic).GetComponent<AbstractGameLogic>();
 
         // Disable Object GUI
@@ -202,7 +202,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
         lastTime = Time.realtimeSinceStartup;
 
         // disable music when lost
-        if (obj.getGameState() == GameState.LOST)
+        if (gameMgr.getGameState() == GameState.LOST)
         {
             MusicEffect.Instance.volume = 0f;
         }
@@ -246,7 +246,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
         FixPositionDiamond(Diamond_popup.transform, Diamond_popup_number, 33, 24);
         // The combo shown drops to 0 whenever the run is not in progress, which hides the combo
         // effect after death or while paused.
-        if (player && obj.getGameState() == GameState.RUNNING)
+        if (player && gameMgr.getGameState() == GameState.RUNNING)
         {
             ComboEffect = player.GetComponent<PlayerLogic>().combo;
         }
@@ -263,7 +263,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
 
         // maxLenght is a divisor in posDido, so the progress marker moves only when it is nonzero,
         // and only on non-endless levels.
-        if(obj.getGameState() == GameState.RUNNING && obj.curLevel < 3 && obj.maxLenght != 0)
+        if(gameMgr.getGameState() == GameState.RUNNING && gameMgr.curLevel < 3 && gameMgr.maxLenght != 0)
         {
             race_dido.transform.position = posDido();
         }
@@ -275,11 +275,11 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
         }
 
         // Instance Score
-        if (obj.curLevel == 3)
+        if (gameMgr.curLevel == 3)
         {
-            Score_number.point = (int)obj.Lenght;
+            Score_number.point = (int)gameMgr.Lenght;
             FixPositionScore(Score.transform, Score_number, 0, 20);
-            if (obj.getGameState() == GameState.RUNNING)
+            if (gameMgr.getGameState() == GameState.RUNNING)
             {
                 Score.SetActive(true);
             }
@@ -431,7 +431,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
                     {
                         Instantiate(Resources.Load("Prefabs/GA"));
                     }
-                    string label = string.Format("stage_{0}_{1}", gameLogic.getStage(), obj.curLevel);
+                    string label = string.Format("stage_{0}_{1}", gameLogic.getStage(), gameMgr.curLevel);
                     GoogleAnalytics.instance.trackEvent("item", "use", label, 1L);
                 }
                 else
@@ -547,11 +547,11 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
     {
         showgameover = true;
 
-        if (obj.curLevel == 3)
+        if (gameMgr.curLevel == 3)
         {
-            obj.resetTimeScale();
+            gameMgr.resetTimeScale();
             int comboscore;
-            if (obj.maxCombo == 0)
+            if (gameMgr.maxCombo == 0)
             {
                 comboscore = 0;
             }
@@ -559,14 +559,14 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
             {
                 // The combo bonus grows as 5 to the power of the best combo. A max combo of 3
                 // gives 125 points, and 0 gives 0 instead of 5^0 = 1.
-                comboscore = (int)Mathf.Pow(5, obj.maxCombo);
+                comboscore = (int)Mathf.Pow(5, gameMgr.maxCombo);
 
             }
             // Endless-mode score: length truncated to an int, times pointPerPixel, plus the combo
             // bonus, plus coins times pointPerCoin. For example, with length 1234.7, pointPerPixel
             // 1, maxCombo 2 and 10 coins at 5 each, the score is 1234 + 25 + 50 = 1309. totalScore
             // recomputes the same sum for display.
-            float instantScore = (int)obj.Lenght * obj.pointPerPixel + comboscore + obj.totalCoin() * obj.pointPerCoin;
+            float instantScore = (int)gameMgr.Lenght * gameMgr.pointPerPixel + comboscore + gameMgr.totalCoin() * gameMgr.pointPerCoin;
 
             DataMgr.Instance.uData.currentScore = instantScore;
             // The comparison happens before Highscore.saveScore, so endlessScore still holds the
@@ -587,23 +587,23 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
 
 
         //post to report score
-        if (obj.curLevel == 3)
+        if (gameMgr.curLevel == 3)
         {
             if (GoogleAnalytics.instance == null)
             {
                 Instantiate(Resources.Load("Prefabs/GA"));
             }
-            string stageSring = string.Format("stage_{0}_{1}", gameLogic.getStage(), obj.curLevel);
+            string stageString = string.Format("stage_{0}_{1}", gameLogic.getStage(), gameMgr.curLevel);
 
             float[] range = GoogleAnalytics.instance.rangeFor(DataMgr.Instance.uData.endlessDistanceForGa);
             string distance = string.Format("play_{0}_to_{1}_m_dead", range[0], range[1]);
-            GoogleAnalytics.instance.trackEvent("distance", distance, stageSring, 1L);
+            GoogleAnalytics.instance.trackEvent("distance", distance, stageString, 1L);
             DataMgr.Instance.uData.endlessDistanceForGa = 0;
 
-            stageSring = string.Format(GoogleAnalytics.LABEL_STAGE, DataMgr.Instance.uData.playerSelectedStage, obj.curLevel);
-            range = GoogleAnalytics.instance.rangeFor(obj.totalCoin(), GoogleAnalytics.instance.coinRanges);
+            stageString = string.Format(GoogleAnalytics.LABEL_STAGE, DataMgr.Instance.uData.playerSelectedStage, gameMgr.curLevel);
+            range = GoogleAnalytics.instance.rangeFor(gameMgr.totalCoin(), GoogleAnalytics.instance.coinRanges);
             string earn = string.Format(GoogleAnalytics.ACTION_EARN, range[0], range[1]);
-            track(GoogleAnalytics.CATEGORY_COIN, earn, stageSring);
+            track(GoogleAnalytics.CATEGORY_COIN, earn, stageString);
         }
 
         // fadescreen is never reset in this class, so the darkening fade is created only on the
@@ -696,15 +696,15 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
     {
         MusicEffect.Instance.volume = 0f;
         SoundEffect.Instance.RebirthSound();
-        if (obj.curStage == 1)
+        if (gameMgr.curStage == 1)
         {
             Instantiate(Resources.Load("Prefabs/Rebirth"), new Vector3(player.transform.position.x, player.transform.position.y - 15, -2), Quaternion.identity);
         }
-        if (obj.curStage == 2)
+        if (gameMgr.curStage == 2)
         {
             Instantiate(Resources.Load("Prefabs/Rebirth"), new Vector3(camera.transform.position.x - 190, -175, -2), Quaternion.identity);
         }
-        if (obj.curStage == 3)
+        if (gameMgr.curStage == 3)
         {
             if (player)
             {
@@ -715,7 +715,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
                 Instantiate(Resources.Load("Prefabs/Rebirth"), new Vector3(camera.transform.position.x - 190, -180, -2), Quaternion.identity);
             }
         }
-        if (obj.curStage == 4)
+        if (gameMgr.curStage == 4)
         {
             Instantiate(Resources.Load("Prefabs/Rebirth"), new Vector3(camera.transform.position.x - 190, -160, -2), Quaternion.identity);
         }
@@ -726,7 +726,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
     {
         DataMgr.Instance.uData.FirstPlay = false;
         DiamondData();
-        Application.LoadLevel(obj.curStage);
+        Application.LoadLevel(gameMgr.curStage);
     }
 
     public void RestartNormal()
@@ -754,7 +754,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
     /// </summary>
     public void Pause()
     {
-        if (obj.getGameState() == GameState.LOST)
+        if (gameMgr.getGameState() == GameState.LOST)
         {
             return;
         }
@@ -994,10 +994,10 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
         }
         // Counts the distance up over about two seconds (Lenght/2 per second), updating the shown
         // score each frame. The last step can overshoot the length.
-        while (Distance_number.point < obj.Lenght)
+        while (Distance_number.point < gameMgr.Lenght)
         {
-            Distance_number.point += obj.Lenght * Time.deltaTime / 2;
-            GameOver_scoreLogic.point = (int)((int)Distance_number.point * obj.pointPerPixel);
+            Distance_number.point += gameMgr.Lenght * Time.deltaTime / 2;
+            GameOver_scoreLogic.point = (int)((int)Distance_number.point * gameMgr.pointPerPixel);
             FixPositionScore(GameOver_score.transform, GameOver_scoreLogic, 0, 15);
             sound.audio.enabled = true;
             ScoreEffect.SetActive(true);
@@ -1008,64 +1008,64 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
         // their exact final values after the overshoot.
         if (comboJump_number.point == 0)
         {
-            Distance_number.point = obj.Lenght;
-            GameOver_scoreLogic.point = (int)obj.Lenght * obj.pointPerPixel;
+            Distance_number.point = gameMgr.Lenght;
+            GameOver_scoreLogic.point = (int)gameMgr.Lenght * gameMgr.pointPerPixel;
             sound.audio.enabled = false;
         }
-        if (obj.maxCombo != 0)
+        if (gameMgr.maxCombo != 0)
         {
             yield return new WaitForSeconds(1.5f);
             // Uses <=, so the count runs one step past maxCombo; the shown score then snaps to
             // the exact 5^maxCombo part.
-            while (comboJump_number.point <= obj.maxCombo)
+            while (comboJump_number.point <= gameMgr.maxCombo)
             {
-                comboJump_number.point += obj.maxCombo * Time.deltaTime;
-                GameOver_scoreLogic.point = (int)((int)obj.Lenght * obj.pointPerPixel + Mathf.Pow(5, comboJump_number.point));
+                comboJump_number.point += gameMgr.maxCombo * Time.deltaTime;
+                GameOver_scoreLogic.point = (int)((int)gameMgr.Lenght * gameMgr.pointPerPixel + Mathf.Pow(5, comboJump_number.point));
                 FixPositionScore(GameOver_score.transform, GameOver_scoreLogic, 0, 15);
                 ScoreEffect.SetActive(true);
                 sound.audio.enabled = true;
                 yield return new WaitForEndOfFrame();
                 ScoreEffect.SetActive(false);
             }
-            GameOver_scoreLogic.point = (int)((int)obj.Lenght * obj.pointPerPixel + Mathf.Pow(5, obj.maxCombo));
+            GameOver_scoreLogic.point = (int)((int)gameMgr.Lenght * gameMgr.pointPerPixel + Mathf.Pow(5, gameMgr.maxCombo));
         }
         if (Coin_number.point == 0)
         {
             sound.audio.enabled = false;
         }
-        if (obj.totalCoin() != 0)
+        if (gameMgr.totalCoin() != 0)
         {
             yield return new WaitForSeconds(1.5f);
-            while (Coin_number.point <= obj.totalCoin())
+            while (Coin_number.point <= gameMgr.totalCoin())
             {
                 int comboscore;
-                if (obj.maxCombo == 0)
+                if (gameMgr.maxCombo == 0)
                 {
                     comboscore = 0;
                 }
                 else
                 {
-                    comboscore = (int)Mathf.Pow(5, obj.maxCombo);
+                    comboscore = (int)Mathf.Pow(5, gameMgr.maxCombo);
                 }
-                Coin_number.point += obj.totalCoin() * Time.deltaTime / 2;
-                GameOver_scoreLogic.point = (int)((int)obj.Lenght * obj.pointPerPixel + comboscore + Coin_number.point * obj.pointPerCoin);
+                Coin_number.point += gameMgr.totalCoin() * Time.deltaTime / 2;
+                GameOver_scoreLogic.point = (int)((int)gameMgr.Lenght * gameMgr.pointPerPixel + comboscore + Coin_number.point * gameMgr.pointPerCoin);
                 FixPositionScore(GameOver_score.transform, GameOver_scoreLogic, 0, 15);
                 ScoreEffect.SetActive(true);
                 sound.audio.enabled = true;
                 yield return new WaitForEndOfFrame();
                 // After each frame the score snaps back to the exact final total, so an
                 // interrupted tally still ends correct.
-                GameOver_scoreLogic.point = (int)obj.Lenght * obj.pointPerPixel + comboscore + obj.totalCoin() * obj.pointPerCoin;
+                GameOver_scoreLogic.point = (int)gameMgr.Lenght * gameMgr.pointPerPixel + comboscore + gameMgr.totalCoin() * gameMgr.pointPerCoin;
                 ScoreEffect.SetActive(false);
 
             }
-            if (Coin_number.point > obj.totalCoin())
+            if (Coin_number.point > gameMgr.totalCoin())
             {
                 sound.audio.enabled = false;
             }
         }
         yield return new WaitForSeconds(0);
-        if (obj.curLevel == 3 && reachNewRecord)
+        if (gameMgr.curLevel == 3 && reachNewRecord)
         {
             showHighscoreStamp();
         }
@@ -1086,7 +1086,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
     {
         // Linear progress marker, 200 units wide: at length 500 of maxLenght 1000 it sits 100
         // units right of the camera-relative origin.
-        return new Vector3(posInCamera().x + (((obj.Lenght / obj.maxLenght) * 200)), posInCamera().y, posInCamera().z);
+        return new Vector3(posInCamera().x + (((gameMgr.Lenght / gameMgr.maxLenght) * 200)), posInCamera().y, posInCamera().z);
     }
 
     private Vector3 posInCamera()
@@ -1128,7 +1128,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
     }
     void YComBo()
     {
-        if (obj.curStage == 2)
+        if (gameMgr.curStage == 2)
         {
             ComboY = 200;
         }
@@ -1196,8 +1196,8 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
     /// </summary>
     void DiamondData()
     {
-        DataMgr.Instance.uData.Lenght = obj.Lenght;
-        DataMgr.Instance.uData.Combo = obj.maxCombo;
+        DataMgr.Instance.uData.Lenght = gameMgr.Lenght;
+        DataMgr.Instance.uData.Combo = gameMgr.maxCombo;
     }
 
     // Get Audio Sound vs Object
@@ -1287,7 +1287,7 @@ public class GUImanager :  MonoBehaviour, ISceneSwitchable
 
     private string getStageString()
     {
-        return string.Format(GoogleAnalytics.LABEL_STAGE, gameLogic.getStage(), obj.curLevel);
+        return string.Format(GoogleAnalytics.LABEL_STAGE, gameLogic.getStage(), gameMgr.curLevel);
     }
 
     private void track(string category, string action, string label)
