@@ -40,7 +40,7 @@ public abstract class AbstractGameLogic : MonoBehaviour {
 	/// Holds the normal endless combos while portalGoldConfig stands in; null means no swap is in
 	/// effect.
 	/// </summary>
-	EndlessConfig[] temp;
+	EndlessConfig[] savedEndlessConfig;
 	float portalGoldComboDistanceTemp;
 
 	private float deltaLen;
@@ -182,10 +182,10 @@ public abstract class AbstractGameLogic : MonoBehaviour {
 			gameMgr.setTimeScale(timeScale);
 
 			// After jumping into a portal, gold combos and their gap stand in until curLen passes
-			// portalGoldLength; the temp check makes the swap happen only once.
-			if(Singleton<DataMgr>.Instance.uData.hasJumpedToPortal && curLen < portalGoldLength && temp == null){
+			// portalGoldLength; the savedEndlessConfig check makes the swap happen only once.
+			if(Singleton<DataMgr>.Instance.uData.hasJumpedToPortal && curLen < portalGoldLength && savedEndlessConfig == null){
 
-				temp = EndlessConfig;
+				savedEndlessConfig = EndlessConfig;
 				EndlessConfig = portalGoldConfig;
 				portalGoldComboDistanceTemp = Distance2Combo;
 				Distance2Combo = portalGoldComboDistance;
@@ -197,7 +197,7 @@ public abstract class AbstractGameLogic : MonoBehaviour {
 
 				Singleton<DataMgr>.Instance.uData.hasJumpedToPortal = false;
 
-				EndlessConfig = temp;
+				EndlessConfig = savedEndlessConfig;
 
 				// Steps back one object so the index is valid for the newly chosen combo; at a combo
 				// boundary it stays on the first object.

@@ -84,13 +84,13 @@ public class CoinLogic : MonoBehaviour
             coinEffect = PoolManager.Spawn("CoinEffect6");
 
             {
-                Animator cchildAnimator = coinEffect.GetComponent<Animator>();
-                cchildAnimator.StopPlayback();
-                cchildAnimator.Play("coin-effect6");
+                Animator effectAnimator = coinEffect.GetComponent<Animator>();
+                effectAnimator.StopPlayback();
+                effectAnimator.Play("coin-effect6");
                 coinEffect.transform.position = this.transform.position;
-                PoolObject cchildPoolObject = coinEffect.GetComponent<PoolObject>();
+                PoolObject effectPoolObject = coinEffect.GetComponent<PoolObject>();
                 // The pooled effect returns itself to the pool after 0.75 s.
-                cchildPoolObject.DespawnAfterSeconds(0.75f);
+                effectPoolObject.DespawnAfterSeconds(0.75f);
             }
 
             if (!plogic.DoubleCoin)

@@ -24,7 +24,7 @@ public class GameLogicStage4 : AbstractGameLogic {
 	}
 	
 	protected override void onSpwanObject(SpwanConfig.ObjectType type, Vector3 pos, bool SetY) {
-		GameObject W;
+		GameObject warning;
 		switch (type) {
 		case SpwanConfig.ObjectType.S4_M1:
 			// Cloud heights are per level; the arrays must cover curLevel, which is 1-based.
@@ -40,8 +40,8 @@ public class GameLogicStage4 : AbstractGameLogic {
 		case SpwanConfig.ObjectType.S4_M3:
 			// The warning is placed 330 right of the camera and parented to it, so it stays on
 			// screen while the view scrolls.
-			W = addGameObject(Warning, new Vector3(Camera.main.transform.position.x + 330,BirdY,0), Quaternion.identity);
-			W.transform.parent = Camera.main.transform;
+			warning = addGameObject(Warning, new Vector3(Camera.main.transform.position.x + 330,BirdY,0), Quaternion.identity);
+			warning.transform.parent = Camera.main.transform;
 			// The bird appears time seconds later, 700 right of the camera position at that
 			// moment, not at pos.
 			StartCoroutine(spawnBird(pos));

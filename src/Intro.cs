@@ -97,15 +97,15 @@ public class Intro: AbstractSceneSwitcher {
         ArrayList timeList = new ArrayList();
         timeList.Add(0.3f);
         timeList.Add(0.3f);
-        ArrayList animName = new ArrayList();
-        animName.Add(0.3f);
+        ArrayList delayList = new ArrayList();
+        delayList.Add(0.3f);
         topBorder =
           Instantiate(Resources.Load("Prefabs/Scene/SceneBorder"),
          new Vector2(camera.transform.position.x, 405), // Top
         Quaternion.identity) as GameObject;
         topBorder.renderer.sortingLayerName = "TopEffects";
         BorderMoving borderMove = topBorder.AddComponent<BorderMoving>();
-        borderMove.setMoving(posList, timeList, animName);
+        borderMove.setMoving(posList, timeList, delayList);
         // Only the top border reports End; step 0 of its move shows the first picture.
         borderMove.End += onBorderClosed;
         
@@ -116,8 +116,8 @@ public class Intro: AbstractSceneSwitcher {
         ArrayList timeList2 = new ArrayList();
         timeList2.Add(0.3f);
         timeList2.Add(0.3f);
-        ArrayList animName2 = new ArrayList();
-        animName2.Add(0.3f);
+        ArrayList delayList2 = new ArrayList();
+        delayList2.Add(0.3f);
         botBorder =
             Instantiate(Resources.Load("Prefabs/Scene/SceneBorder"),
          new Vector2(camera.transform.position.x, -405), // Bottom
@@ -126,7 +126,7 @@ public class Intro: AbstractSceneSwitcher {
         // A -1 y scale mirrors the shared border prefab for the bottom edge.
         botBorder.transform.localScale = new Vector2(1, -1);
         BorderMoving borderMove2 = botBorder.AddComponent<BorderMoving>();
-        borderMove2.setMoving(posList2, timeList2, animName2);
+        borderMove2.setMoving(posList2, timeList2, delayList2);
        
         SoundEffect.Instance.CameraSound();
     }
@@ -261,9 +261,9 @@ public class Intro: AbstractSceneSwitcher {
         GameObject go = new GameObject();
         SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
         sr.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), pivot, 1);
-        Fade fb = go.AddComponent<Fade>();
-        fb.setDstOpacity(topOpacity);
-        fb.setSrcOpacity(0);
+        Fade fade = go.AddComponent<Fade>();
+        fade.setDstOpacity(topOpacity);
+        fade.setSrcOpacity(0);
         // Position is pos minus translation, so the picture lands at world pos offset by the
         // translation.
         go.transform.position = new Vector3(pos.x - translation.x, pos.y - translation.y, 0);

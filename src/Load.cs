@@ -11,7 +11,7 @@ public class Load : MonoBehaviour {
 	AsyncOperation async;
 	
 	float time=3.0f;
-	float speed=10.0f;
+	float overlayScale=10.0f;
 
 	Progress Progress;
 	GameObject Dido;
@@ -77,12 +77,12 @@ public class Load : MonoBehaviour {
 
 			if(ScaleScreen){
 				
-				if(speed>0.5f){
+				if(overlayScale>0.5f){
 					// Closes the black overlay from scale 10 to 0.5 in 1.2 s, about 7.9 units per
 					// second; Black2 stops at 2.
-					speed-=Time.fixedDeltaTime*9.5f/1.2f;
-					Black.transform.localScale=new Vector3(speed,speed,1);
-					if(speed>2f)Black2.transform.localScale=new Vector3(speed,speed,1);
+					overlayScale-=Time.fixedDeltaTime*9.5f/1.2f;
+					Black.transform.localScale=new Vector3(overlayScale,overlayScale,1);
+					if(overlayScale>2f)Black2.transform.localScale=new Vector3(overlayScale,overlayScale,1);
 					else Black2.transform.localScale=new Vector3(2,2,1);
 				}else {
 					Black.transform.localScale=new Vector3(0.5f,0.5f,1);

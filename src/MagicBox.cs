@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class MagicBox : MonoBehaviour {
 	
-	private int i;
+	private int powerUp;
 	private GameManager gmr;
 	private PlayerLogic pLogic;
 	
@@ -70,24 +70,24 @@ public class MagicBox : MonoBehaviour {
 			list.Remove(3);
 		}
 		// The roll happens on every stay, even when the collider is not the player.
-		i = list [Random.Range (0, list.Count)];
+		powerUp = list [Random.Range (0, list.Count)];
 		
 		if(other.tag == ObjectTag.PlayerCoinCollider || other.tag == ObjectTag.Player) {
 			SoundEffect.Instance.PickItemSound();
 			PoolManager.Despawn(this.gameObject);						
-			if(i == 1) {
+			if(powerUp == 1) {
 				GameObject clone = Instantiate (Speedup, transform.position, Quaternion.identity) as GameObject;
 				clone.name = "SpeedUp"; 
 			}
-			if(i == 0) {
+			if(powerUp == 0) {
 				GameObject clone = Instantiate (Magnet, transform.position, Quaternion.identity) as GameObject;
 				clone.name = "Magnet"; 
 			}
-			if(i == 2) {
+			if(powerUp == 2) {
 				GameObject clone = Instantiate (Shield, transform.position, Quaternion.identity) as GameObject;
 				clone.name = "Shield"; 
 			}
-			if(i == 3) {
+			if(powerUp == 3) {
 				GameObject clone = Instantiate (DoubleCoin, transform.position, Quaternion.identity) as GameObject;
 				clone.name = "DoubleCoin";
 			}

@@ -79,35 +79,36 @@ public class Number : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Splits point into decimal digits; for point 12345, abc is 0, a 1, b 2, c 3, d 4 and e 5.
-	/// Anything from 100000 up ends up in abc alone, so it can exceed 9 and draw nothing.
+	/// Splits point into decimal digits; for point 12345, hundredThousands is 0, tenThousands 1,
+	/// thousands 2, hundreds 3, tens 4 and ones 5. Anything from 100000 up ends up in
+	/// hundredThousands alone, so it can exceed 9 and draw nothing.
 	/// </summary>
 	void RenderNumber(){
-		int abc = (int) (point / 100000);
-		int	a=(int) (point - abc * 100000)/10000;
-		int b=(int) (point - abc * 100000 - a * 10000)/1000;
-		int c=(int) (point - abc * 100000 - a * 10000 - b * 1000)/100;
-		int d=(int) (point - abc * 100000 - a * 10000 - b * 1000 - c * 100)/10;
-		int e=(int) (point - abc * 100000 - a * 10000 - b * 1000 - c *100 - d * 10);
+		int hundredThousands = (int) (point / 100000);
+		int	tenThousands=(int) (point - hundredThousands * 100000)/10000;
+		int thousands=(int) (point - hundredThousands * 100000 - tenThousands * 10000)/1000;
+		int hundreds=(int) (point - hundredThousands * 100000 - tenThousands * 10000 - thousands * 1000)/100;
+		int tens=(int) (point - hundredThousands * 100000 - tenThousands * 10000 - thousands * 1000 - hundreds * 100)/10;
+		int ones=(int) (point - hundredThousands * 100000 - tenThousands * 10000 - thousands * 1000 - hundreds *100 - tens * 10);
 
 		// The ones digit is always drawn, so zero shows as a single 0.
-		RenderSprite(getRender (gameObject), e);
+		RenderSprite(getRender (gameObject), ones);
 		// A higher digit is set only when the number reaches that place or the digit is nonzero,
 		// so leading zeros keep their current sprite.
-		if (point >= 100 || (point < 100 && d > 0)) {
-			RenderSprite(getRender(obj[0]), d);
+		if (point >= 100 || (point < 100 && tens > 0)) {
+			RenderSprite(getRender(obj[0]), tens);
 		}
-		if (point >= 1000 || (point < 1000 && c > 0)) {
-			RenderSprite(getRender(obj[1]), c);
+		if (point >= 1000 || (point < 1000 && hundreds > 0)) {
+			RenderSprite(getRender(obj[1]), hundreds);
 		}
-		if (point >= 10000 || (point < 10000 && b > 0)) {
-			RenderSprite(getRender(obj[2]), b);
+		if (point >= 10000 || (point < 10000 && thousands > 0)) {
+			RenderSprite(getRender(obj[2]), thousands);
 		}
-		if (point >= 10000 || (point < 100000 && a > 0)) {
-			RenderSprite(getRender(obj[3]), a);
+		if (point >= 10000 || (point < 100000 && tenThousands > 0)) {
+			RenderSprite(getRender(obj[3]), tenThousands);
 		}
 		if (point >= 100000) {
-			RenderSprite(getRender(obj[4]), abc);
+			RenderSprite(getRender(obj[4]), hundredThousands);
 		}
 
 	}

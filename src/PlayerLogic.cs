@@ -29,7 +29,7 @@ public class PlayerLogic : Entity {
     public ObjectState objState;
 
     // stat
-    protected float lastInput2 = -1;
+    protected float lastJumpTime = -1;
     protected float delayInput = 0.5f;
     public float highestJump = 0, longestJump = 0;
     private float distanceX = 0, distanceY = 0;
@@ -43,7 +43,7 @@ public class PlayerLogic : Entity {
     private float timecombo = 0.5f;
 
     // EFFECT
-    Transform trans;
+    Transform platform;
     private bool isSpeedUp = false, magnet = false, doublecoin = false;
     public bool CollisionPortal = false;
     int shield = 0;
@@ -64,7 +64,7 @@ public class PlayerLogic : Entity {
     [HideInInspector]
     public bool canjump = true;
 
-    protected float lastInput = 0;
+    protected float timeOnGround = 0;
 
     public bool jumpInput;
 
@@ -307,10 +307,10 @@ public class PlayerLogic : Entity {
             // exists.
             Instantiate(Resources.Load("Prefabs/GA"));
         }
-        string stageSring = string.Format("stage_{0}_{1}", gameLogic.getStage(), gameMgr.curLevel);
+        string stageString = string.Format("stage_{0}_{1}", gameLogic.getStage(), gameMgr.curLevel);
         float[] range = GoogleAnalytics.instance.rangeFor(Singleton<DataMgr>.Instance.uData.endlessDistanceForGa);
         string distance = string.Format("play_{0}_to_{1}_m_portal", range[0], range[1]);
-        GoogleAnalytics.instance.trackEvent("distance", distance, stageSring, 1);
+        GoogleAnalytics.instance.trackEvent("distance", distance, stageString, 1);
         Singleton<DataMgr>.Instance.uData.endlessDistanceForGa = 0;
     }
 
@@ -413,12 +413,12 @@ public class PlayerLogic : Entity {
         if(isjump)
         {
             // Grounded jumps are throttled to one per delayInput seconds.
-            if (Time.time - lastInput2 >= delayInput)
+            if (Time.time - lastJumpTime >= delayInput)
             {
                 if (playerPhysics.grounded)
                 {
                     jumpInput = true;
-                    lastInput2 = Time.time;
+                    lastJumpTime = Time.time;
                 }
             }
         }
@@ -492,15 +492,15 @@ public class PlayerLogic : Entity {
             }
             if (start)
             {
-                lastInput += Time.deltaTime;
+                timeOnGround += Time.deltaTime;
             }
             if (jumpInput)
             {
                 start = false;
-                lastInput = 0;
+                timeOnGround = 0;
             }
 
-            if (lastInput <= timecombo)
+            if (timeOnGround <= timecombo)
 			{
                 if (jumpInput && cancount)
 				{
@@ -537,13 +537,13 @@ public class PlayerLogic : Entity {
             else
             {
                 startCombo = false;
-				lastInput = 0;
+				timeOnGround = 0;
                 start = false;
             }
         }
         else
         {
-            lastInput = 0;
+            timeOnGround = 0;
             start = false;
             cancount = false;
             combo = 0;
@@ -572,10 +572,10 @@ public class PlayerLogic : Entity {
 
 	public Transform Platform {
 		get {
-			return trans;
+			return platform;
 		}
 		set {
-			trans = value;
+			platform = value;
 		}
 	}
 

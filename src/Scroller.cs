@@ -85,13 +85,13 @@ public class Scroller : MonoBehaviour {
 						// The new position is the last child's position plus its full width, so
 						// children must sit edge to edge with matching pivots. A last child at x
 						// 20 that is 10 wide sends the recycled one to x 30.
-						Vector3 lastSize = lastChild.transform.position;
+						Vector3 lastPosition = lastChild.transform.position;
 						Vector3 lastChildSize = (lastChild.renderer.bounds.max - lastChild.renderer.bounds.min);
 
 						// Set the position of the recyled one to be AFTER
 						// the last child.
 						// Note: Only work for horizontal scrolling currently.
-						firstChild.position = new Vector3(lastSize.x + lastChildSize.x,
+						firstChild.position = new Vector3(lastPosition.x + lastChildSize.x,
 						                                  firstChild.position.y,
 						                                  firstChild.position.z);
 						// Set the recycled child to the last position

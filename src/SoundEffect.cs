@@ -12,7 +12,7 @@ public class SoundEffect : MonoBehaviour
 	AudioClip jump;
 	AudioClip popup_endgame;
 	AudioClip coin;
-	AudioClip Camera;
+	AudioClip cameraSound;
 	AudioClip pickItem;
 	AudioClip button;
 	AudioClip rebirth;
@@ -38,7 +38,7 @@ public class SoundEffect : MonoBehaviour
 		jump = Resources.Load<AudioClip>("Sound/jump");
 		popup_endgame = Resources.Load<AudioClip>("Sound/GameOver");
 		coin = Resources.Load<AudioClip>("Sound/Coin");
-		Camera = Resources.Load<AudioClip>("Sound/Camera");
+		cameraSound = Resources.Load<AudioClip>("Sound/Camera");
 		pickItem = Resources.Load<AudioClip>("Sound/Item");
 		button = Resources.Load<AudioClip>("Sound/Button");
 		rebirth = Resources.Load<AudioClip>("Sound/rebirth");
@@ -76,7 +76,7 @@ public class SoundEffect : MonoBehaviour
 
 	public void CameraSound()
 	{
-		MakeSound(Camera);
+		MakeSound(cameraSound);
 	}
 
 	public void ButtonSound()

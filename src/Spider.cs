@@ -3,7 +3,7 @@ using System.Collections;
 
 public class Spider : PlayerLogic
 {
-    private GameObject pLogic;
+    private GameObject player;
     private PlayerLogic playerLogic;
     bool spiderfall = false;
     public float postionview = 500;
@@ -12,8 +12,8 @@ public class Spider : PlayerLogic
     protected override void onStart()
     {
         base.onStart();
-        pLogic = GameObject.FindWithTag(ObjectTag.Player);
-        playerLogic = pLogic.GetComponent<PlayerLogic>();
+        player = GameObject.FindWithTag(ObjectTag.Player);
+        playerLogic = player.GetComponent<PlayerLogic>();
     }
 
 
@@ -24,12 +24,12 @@ public class Spider : PlayerLogic
         // Wake distance grows with the player's speed, e.g. speed 300 gives 500 units.
         postionview = (playerLogic.getSpeed() / 0.6f);
 
-        if (pLogic.transform.position.x + postionview > transform.position.x)
+        if (player.transform.position.x + postionview > transform.position.x)
         {
 
             // Within 20 units the spider is stomped once. Its collider is turned off, so no
             // further hits occur.
-            if (pLogic.transform.position.x + 20 > transform.position.x && !dead)
+            if (player.transform.position.x + 20 > transform.position.x && !dead)
             {
 
                 // is there to only dead once.
