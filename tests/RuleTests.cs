@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on: store, achievements, pool, shop, endless spawning and score,
+/// The rules that the game rests on: store, achievements, pool, shop, endless spawning and score,
 /// time scale, combos, coins, deaths, revives and saved data.
 /// </summary>
 public class RuleTests {

@@ -4,9 +4,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job, played through the host's scenes as a player would.
+/// One test for each thing the game does, played through the host's scenes as a player would.
 /// </summary>
-public class JobTests {
+public class FeatureTests {
 	[Fact]
 	public void TheGameStartsAtTheMenuWithItsSavedDataMusicAdAndStore() {
 		Play.Start();
