@@ -53,8 +53,8 @@ public abstract class AbstractGameLogic : MonoBehaviour {
 	protected int IdCombo;
 	protected int IdObject;
 
-	protected Material ma;
-	protected Shader sd;
+	protected Material spriteMaterial;
+	protected Shader diffuseShader;
 	protected CoinShapeSpawner coinSpawner;
 	protected float posInGame;
 	protected GameObject portal;
@@ -66,8 +66,8 @@ public abstract class AbstractGameLogic : MonoBehaviour {
 		pLogic = GameObject.FindGameObjectWithTag(ObjectTag.Player).GetComponent<PlayerLogic>();
 		gameMgr = GameObject.FindGameObjectWithTag(ObjectTag.GameManager).GetComponent<GameManager>();
 		
-		ma = (Material)Resources.Load("Materials/SpriteMat");
-		sd = Shader.Find("Sprites/Diffuse");
+		spriteMaterial = (Material)Resources.Load("Materials/SpriteMat");
+		diffuseShader = Shader.Find("Sprites/Diffuse");
 		
 		portal = (GameObject) Resources.Load("Prefabs/Portal");
 		
@@ -290,7 +290,7 @@ public abstract class AbstractGameLogic : MonoBehaviour {
 		if (go.renderer is MeshRenderer) {		
 			Entity temp = go.GetComponent<Entity>();
 			if (temp) {
-				temp.affectLight(sd);
+				temp.affectLight(diffuseShader);
 			}
 		}
 		
@@ -298,7 +298,7 @@ public abstract class AbstractGameLogic : MonoBehaviour {
 			Transform t = go.transform.GetChild(i);
 			
 			if (t.renderer) {
-				t.renderer.material = ma;
+				t.renderer.material = spriteMaterial;
 			}
 		}
 	}

@@ -21,8 +21,8 @@ public class GameManager : Entity {
 	private int gameState;
 	private CameraLogic camLogic;
 	private GameObject[] scrollers;
-	private float h;
-	private float l;
+	private float highestJump;
+	private float longestJump;
 	private int point;
 	private float curLen;
 	private float maxLen;
@@ -139,9 +139,9 @@ public class GameManager : Entity {
 		return this.gameState;
 	}
 	
-	public void updateStat(float h, float l) {
-		this.h = h;
-		this.l = l;
+	public void updateStat(float highestJump, float longestJump) {
+		this.highestJump = highestJump;
+		this.longestJump = longestJump;
 	}
 	
 	public void onPlayerDead(PlayerLogic pLogic) {
